@@ -12,6 +12,7 @@ namespace dalridex.Wordpress
         public event Event info_complete;
         public event Event get_recent_posts_complete;
         public event Event get_post_complete;
+        public event Event get_page_complete;
         public event Event submit_comment_complete;
         public event Event get_date_index_complete;
         public event Event get_tag_index_complete;
@@ -101,26 +102,6 @@ namespace dalridex.Wordpress
         public void get_recent_posts(int count = 0, int page = 0, string post_type = null)
         {
 
-            string sURL = url + "?json=get_recent_posts";
-
-            // Zero means "not given": the parameter is left off and the server default applies, so
-            // page 0 cannot be requested explicitly.
-            if (count != 0)
-            {
-                sURL = sURL + "&count=" + count.ToString();
-            }
-
-            if (page != 0)
-            {
-                sURL = sURL + "&page=" + page.ToString();
-            }
-
-            // Null and empty both fall back to the server's default post type.
-            if (!String.IsNullOrEmpty(post_type))
-            {
-                sURL = sURL + "&post_type=" + post_type;
-            }
-
             Helper.Download(delegate(object sender, DownloadStringCompletedEventArgs e)
             {
                 dalridex.Wordpress.Data.PostList oPostList = new dalridex.Wordpress.Data.PostList();
@@ -141,7 +122,32 @@ namespace dalridex.Wordpress
                     get_recent_posts_complete(oPostList, new EventArgs());
                 }
                 catch { }
-            }, sURL);
+            }, ListQuery(url + "?json=get_recent_posts", count, page, post_type));
+        }
+
+        /// <summary>
+        /// Adds count, page and post_type to a list request.
+        /// </summary>
+        private static string ListQuery(string sURL, int count, int page, string post_type)
+        {
+            // Zero means "not given": the parameter is left off and the server default applies, so
+            // page 0 cannot be requested explicitly.
+            if (count != 0)
+            {
+                sURL = sURL + "&count=" + count.ToString();
+            }
+
+            if (page != 0)
+            {
+                sURL = sURL + "&page=" + page.ToString();
+            }
+
+            // Null and empty both fall back to the server's default post type.
+            if (!String.IsNullOrEmpty(post_type))
+            {
+                sURL = sURL + "&post_type=" + post_type;
+            }
+            return sURL;
         }
 
         /// <summary>
@@ -204,6 +210,23 @@ namespace dalridex.Wordpress
         }
 
         /// <summary>
+        /// Like get_post: failure yields an empty SinglePage.
+        /// </summary>
+        private void wcGetPage_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
+        {
+            dalridex.Wordpress.Data.SinglePage oPage = new dalridex.Wordpress.Data.SinglePage();
+            if (!e.Cancelled && e.Error == null)
+            {
+                oPage = Helper.Deserialize<dalridex.Wordpress.Data.SinglePage>(e.Result.ToString());
+            }
+            try
+            {
+                get_page_complete(oPage, new EventArgs());
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Receive a list of posts for a given category. Categories are defined on the Wordpress Dashboard.
         /// </summary>
         /// <param name="slug">A slug of a category. Again, get_category_index can provide you accurate data. Might be you'll want to url encode() the slug first.</param>
@@ -212,8 +235,6 @@ namespace dalridex.Wordpress
         /// <param name="post_type">Set to any Wordpress post type, including any post types defined by plugins. Default: post.</param>
         public void get_category_posts(string slug, int count = 0, int page = 0, string post_type = null)
         {
-            // Only the slug goes into the URL; count, page and post_type are accepted but never
-            // used.
             Helper.Download(delegate(Object sender, DownloadStringCompletedEventArgs e)
             {
                 if (!e.Cancelled && e.Error == null)
@@ -240,7 +261,7 @@ namespace dalridex.Wordpress
                     }
                     catch { }
                 }
-            }, url + "?json=get_category_posts&slug=" + slug);
+            }, ListQuery(url + "?json=get_category_posts&slug=" + slug, count, page, post_type));
         }
 
         /// <summary>
@@ -249,6 +270,16 @@ namespace dalridex.Wordpress
         public void get_date_index()
         {
             Helper.Download(this.wcGetDateIndex_DownloadStringCompleted, url + "?json=get_date_index");
+        }
+
+        /// <summary>
+        /// Same unguarded pattern as the category index.
+        /// </summary>
+        private void wcGetDateIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
+        {
+            string sJSON = e.Result.ToString();
+            dalridex.Wordpress.Data.DateIndex oDateIndex = Helper.Deserialize<dalridex.Wordpress.Data.DateIndex>(sJSON);
+            get_date_index_complete(oDateIndex, new EventArgs());
         }
 
         /// <summary>

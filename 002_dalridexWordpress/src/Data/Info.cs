@@ -75,4 +75,30 @@ namespace dalridex.Wordpress.Data
             }
         }
     }
+
+    /// <summary>
+    /// Response shape for get_page: the page sits under a "page" key.
+    /// </summary>
+    [DataContract]
+    public class SinglePage : Response
+    {
+        private Post _page;
+
+        [DataMember(Name = "page")]
+        public Post Page
+        {
+            get
+            {
+                return _page;
+            }
+            set
+            {
+                if (value != _page)
+                {
+                    _page = value;
+                    NotifyPropertyChanged("Page");
+                }
+            }
+        }
+    }
 }
