@@ -97,19 +97,14 @@ namespace SolneRio
                     
                     int index = p.RawContent.IndexOf(item);
                     string subString = p.RawContent.Substring(index);
-                    // The ID runs from the end of the key to "?fs"; e.g. ".../v/abc123?fs=1" gives
-                    // watch?v=abc123.
-                    int eindex = subString.IndexOf("?fs");
-                    if (eindex != -1)
+                    // The ID runs from the end of the key to whichever of "?fs" and "&" comes first;
+                    // e.g. ".../v/abc123?fs=1&amp;hl=en_US" gives watch?v=abc123.
+                    int eindex = subString.IndexOf("?fs", item.Length);
+                    int aindex = subString.IndexOf("&", item.Length);
+                    if (eindex == -1 || (aindex != -1 && aindex < eindex))
                     {
-                        YoutubeUrl = "http://www.youtube.com/watch?v=" +
-                           subString.Substring(item.Length,
-                            eindex - item.Length);
-                        youtubeEnabled = true;
+                        eindex = aindex;
                     }
-                    // A later "&" overrides the "?fs" result, so with both present the ID ends at
-                    // the first "&" after the key.
-                    eindex = subString.IndexOf("&");
                     if (eindex != -1)
                     {
                         YoutubeUrl = "http://www.youtube.com/watch?v=" +
@@ -238,9 +233,12 @@ namespace SolneRio
 
         private void appbar_next_Click(object sender, EventArgs e)
         {
-            // Bounds are checked against Items even when source is PageTwo or Featured; past the
-            // end the page goes back instead.
-            if (index < App.ViewModel.Items.Count - 1)
+            // Bounds are checked against the list that source names; past the end the page goes
+            // back instead.
+            int count = source == "PageTwo" ? App.ViewModel.PageTwo.Count
+                : source == "Featured" ? App.ViewModel.Featured.Count
+                : App.ViewModel.Items.Count;
+            if (index < count - 1)
             {
                 index++;
                 SetDataSource(source);

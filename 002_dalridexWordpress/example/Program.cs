@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using dalridex.Wordpress;
 using dalridex.Wordpress.Data;
@@ -7,8 +8,8 @@ using dalridex.Wordpress.Data;
 namespace dalridex.Wordpress.Example
 {
     /// <summary>
-    /// Calls each API call in turn on the blog given (by default the stand-in server) and prints
-    /// what came back.
+    /// Calls each API call in turn on the blog given (by default the stand-in server), waits for
+    /// its event and prints what came back.
     /// </summary>
     public static class Program
     {
@@ -17,23 +18,18 @@ namespace dalridex.Wordpress.Example
         public static void Main(string[] args)
         {
             Wordpress wp = new Wordpress(args.Length > 0 ? args[0] : "http://localhost:8080/");
-            wp.info_complete += (item, e) =>
-            {
-                Info info = item as Info;
-                Controller controller = item as Controller;
-                Print(info != null
-                    ? "info: " + info.Status + ", controllers " + string.Join(", ", info.Controllers)
-                    : "controller " + controller.Name + ": " + string.Join(", ", controller.Methods));
-            };
-            wp.get_recent_posts_complete += (item, e) => PrintPosts("recent posts", (PostList)item);
-            wp.get_post_complete += (item, e) => PrintPost("post", ((SinglePost)item).Post);
-            wp.get_page_complete += (item, e) => PrintPost("page", ((SinglePage)item).Page);
-            wp.get_category_posts_complete += (item, e) => PrintPosts("featured posts", (PostList)item);
-            wp.get_date_index_complete += (item, e) => Print("months: " + string.Join(", ", ((DateIndex)item).Permalinks));
-            wp.get_category_index_complete += (item, e) => Print("categories: " + string.Join(", ", ((CategoryIndex)item).Categories.ConvertAll(c => c.Title)));
-            wp.get_tag_index_complete += (item, e) => Print("tags: " + string.Join(", ", ((TagIndex)item).Tags.ConvertAll(t => t.Title)));
+            wp.info_complete += (item, e) => Print(item is Info
+                ? "controllers: " + Join(((Info)item).Controllers)
+                : "methods of " + ((Controller)item).Name + ": " + Join(((Controller)item).Methods));
+            wp.get_recent_posts_complete += (item, e) => Print("recent posts: " + Join(((PostList)item).Posts.Select(p => p.Title)));
+            wp.get_post_complete += (item, e) => PrintPost(((SinglePost)item).Post);
+            wp.get_page_complete += (item, e) => PrintPost(((SinglePage)item).Page);
+            wp.get_category_posts_complete += (item, e) => Print("featured posts: " + Join(((PostList)item).Posts.Select(p => p.Title)));
+            wp.get_date_index_complete += (item, e) => Print("months: " + Join(((DateIndex)item).Permalinks));
+            wp.get_category_index_complete += (item, e) => Print("categories: " + Join(((CategoryIndex)item).Categories.Select(c => c.Title)));
+            wp.get_tag_index_complete += (item, e) => Print("tags: " + Join(((TagIndex)item).Tags.Select(t => t.Title)));
             wp.get_nonce_complete += (item, e) => Print("nonce: " + ((NonceItem)item).Nonce);
-            wp.submit_comment_complete += (item, e) => Print("comment " + ((Comment)item).ID + ": " + ((Comment)item).Status);
+            wp.submit_comment_complete += (item, e) => Print("comment status: " + ((Comment)item).Status);
 
             Wait(() => wp.info());
             Wait(() => wp.info("core"));
@@ -52,9 +48,6 @@ namespace dalridex.Wordpress.Example
             Wait(() => wp.get_post(1));
         }
 
-        /// <summary>
-        /// Starts a call and waits for its event.
-        /// </summary>
         private static void Wait(Action call)
         {
             call();
@@ -70,15 +63,14 @@ namespace dalridex.Wordpress.Example
             done.Set();
         }
 
-        private static void PrintPosts(string what, PostList list)
+        private static void PrintPost(Post post)
         {
-            Print(what + " (" + list.Count + "): " + string.Join(", ", list.Posts.ConvertAll(p => p.Title)));
+            Print(post.ID + " " + post.Title + ": " + post.Content + " | comments: " + Join(post.Comments.Select(c => c.Name + ": " + c.Content)));
         }
 
-        private static void PrintPost(string what, Post post)
+        private static string Join(IEnumerable<string> values)
         {
-            List<string> comments = (post.Comments ?? new List<Comment>()).ConvertAll(c => c.Name + ": " + c.Content);
-            Print(what + " " + post.ID + " " + post.Title + ": " + post.Content + (comments.Count > 0 ? " | comments: " + string.Join(" | ", comments) : ""));
+            return string.Join(", ", values);
         }
     }
 }

@@ -81,7 +81,16 @@ namespace WordpressJsonApi
             switch (method)
             {
                 case "info":
-                    return Info(query["controller"]);
+                    string[] methods;
+                    if (query["controller"] == null)
+                    {
+                        return new JsonObject { ["status"] = "ok", ["json_api_version"] = "1.0", ["controllers"] = Strings(Controllers.Keys) };
+                    }
+                    if (!Controllers.TryGetValue(query["controller"], out methods))
+                    {
+                        return Error("Unknown controller '" + query["controller"] + "'.");
+                    }
+                    return new JsonObject { ["status"] = "ok", ["name"] = query["controller"], ["methods"] = Strings(methods) };
                 case "get_recent_posts":
                     JsonObject recent = Paged(Items(type), query);
                     recent["count_total"] = Items(type).Count();
@@ -106,7 +115,6 @@ namespace WordpressJsonApi
                 case "get_tag_index":
                     return Index("tags");
                 case "get_nonce":
-                    string[] methods;
                     if (!Controllers.TryGetValue(query["controller"] ?? "", out methods) || !methods.Contains(query["method"]))
                     {
                         return Error("Include a known controller and method in your request.");
@@ -117,20 +125,6 @@ namespace WordpressJsonApi
                 default:
                     return Error("Unknown method '" + method + "'.");
             }
-        }
-
-        private JsonObject Info(string controller)
-        {
-            if (controller == null)
-            {
-                return new JsonObject { ["status"] = "ok", ["json_api_version"] = "1.0", ["controllers"] = Strings(Controllers.Keys) };
-            }
-            string[] methods;
-            if (!Controllers.TryGetValue(controller, out methods))
-            {
-                return Error("Unknown controller '" + controller + "'.");
-            }
-            return new JsonObject { ["status"] = "ok", ["name"] = controller, ["methods"] = Strings(methods) };
         }
 
         /// <summary>
