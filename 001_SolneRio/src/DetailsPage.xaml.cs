@@ -211,7 +211,12 @@ namespace SolneRio
         {
             App.ViewModel.wp.get_post_complete -= new Event(wp_get_post_complete);
             SinglePost post = (SinglePost)item;
-          
+            // A failed refresh has no Post; the page and the list keep the post they show.
+            if (post.Post == null)
+            {
+                Progress.IsIndeterminate = false;
+                return;
+            }
             switch (source)
             {
                 case "Posts":

@@ -42,10 +42,5 @@ namespace dalridex.Wordpress
                 return (T)serializer.ReadObject(stream);
             }
         }
-
-        public static string HtmlEncode(string value)
-        {
-            return WebUtility.HtmlEncode(value);
-        }
     }
 }

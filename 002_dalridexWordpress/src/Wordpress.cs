@@ -273,13 +273,16 @@ namespace dalridex.Wordpress
         }
 
         /// <summary>
-        /// Same unguarded pattern as the category index.
+        /// Same as the category index: a failed download gives Status "error".
         /// </summary>
         private void wcGetDateIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = e.Result.ToString();
+            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
             dalridex.Wordpress.Data.DateIndex oDateIndex = Helper.Deserialize<dalridex.Wordpress.Data.DateIndex>(sJSON);
-            get_date_index_complete(oDateIndex, new EventArgs());
+            if (get_date_index_complete != null)
+            {
+                get_date_index_complete(oDateIndex, new EventArgs());
+            }
         }
 
         /// <summary>
@@ -291,14 +294,17 @@ namespace dalridex.Wordpress
         }
 
         /// <summary>
-        /// No cancel or error check: e.Result throws on a failed download, and the event is raised
-        /// unguarded, so a missing subscriber throws too.
+        /// A failed or cancelled download gives a CategoryIndex with Status "error"; the event is
+        /// raised only when it has subscribers.
         /// </summary>
         private void wcGetCategoryIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = e.Result.ToString();
+            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
             dalridex.Wordpress.Data.CategoryIndex oCategoryIndex = Helper.Deserialize<dalridex.Wordpress.Data.CategoryIndex>(sJSON);
-            get_category_index_complete(oCategoryIndex, new EventArgs());
+            if (get_category_index_complete != null)
+            {
+                get_category_index_complete(oCategoryIndex, new EventArgs());
+            }
         }
 
         /// <summary>
@@ -310,14 +316,16 @@ namespace dalridex.Wordpress
         }
 
         /// <summary>
-        /// Same as the category index: e.Result throws on failure and raising the event with no
-        /// subscribers throws.
+        /// Same as the category index: a failed download gives Status "error".
         /// </summary>
         private void wcGetTagIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = e.Result.ToString();
+            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
             dalridex.Wordpress.Data.TagIndex oTagIndex = Helper.Deserialize<dalridex.Wordpress.Data.TagIndex>(sJSON);
-            get_tag_index_complete(oTagIndex, new EventArgs());
+            if (get_tag_index_complete != null)
+            {
+                get_tag_index_complete(oTagIndex, new EventArgs());
+            }
         }
 
         /// <summary>
@@ -331,13 +339,16 @@ namespace dalridex.Wordpress
         }
 
         /// <summary>
-        /// Same unguarded pattern as the index handlers.
+        /// Same as the index handlers: a failed download gives Status "error".
         /// </summary>
         private void wcGetNonce_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = e.Result.ToString();
+            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
             dalridex.Wordpress.Data.NonceItem oNonce = Helper.Deserialize<dalridex.Wordpress.Data.NonceItem>(sJSON);
-            get_nonce_complete(oNonce, new EventArgs());;
+            if (get_nonce_complete != null)
+            {
+                get_nonce_complete(oNonce, new EventArgs());
+            }
         }
 
         /// <summary>
@@ -349,27 +360,25 @@ namespace dalridex.Wordpress
         /// <param name="content">The comment/message to send</param>
         public void submit_comment(int postid, string name, string email, string content, string redirect = null, string redirect_ok = null, string redirect_error = null, string redirect_pending = null)
         {
-            // Fields are HTML-encoded, not URL-encoded; the optional redirect parameters are never
-            // added.
+            // Fields are URL-encoded; the optional redirect parameters are never added.
             string sURI = url + "?json=submit_comment" +
                                 "&post_id=" + postid +
-                                "&name=" + Helper.HtmlEncode(name) +
-                                "&email=" + Helper.HtmlEncode(email) +
-                                "&content=" + Helper.HtmlEncode(content);
-
-                              
-            // Shows a blocking dialog with the full request URI, including name and email, before
-            // every upload.
-            MessageBox.Show(sURI);
+                                "&name=" + Uri.EscapeDataString(name) +
+                                "&email=" + Uri.EscapeDataString(email) +
+                                "&content=" + Uri.EscapeDataString(content);
 
             // Sent as an upload with an empty body; all data travels in the query string.
             Helper.Upload(delegate(object sender, UploadStringCompletedEventArgs e)
             {
                 Comment oComment = new Comment();
-                // On failure handlers get a new Comment rather than an error indicator.
+                // On failure handlers get a new Comment with Status "error".
                 if (!e.Cancelled && e.Error == null)
                 {
                     oComment = Helper.Deserialize<Comment>(e.Result.ToString());
+                }
+                else
+                {
+                    oComment.Status = "error";
                 }
                 try
                 {

@@ -113,11 +113,11 @@ namespace dalridex.Wordpress.Tests
         [Fact]
         public void Submitted_comment_shows_on_the_post()
         {
-            Comment comment = Call<Comment>((w, h) => w.submit_comment_complete += h, w => w.submit_comment(8, "Bia", "bia@example.org", "Great beans"));
+            Comment comment = Call<Comment>((w, h) => w.submit_comment_complete += h, w => w.submit_comment(8, "Bia", "bia@example.org", "Great beans & coffee"));
             Assert.Equal("ok", comment.Status);
 
             Post post = Call<SinglePost>((w, h) => w.get_post_complete += h, w => w.get_post(8)).Post;
-            Assert.Contains(post.Comments, c => c.ID == comment.ID && c.Name == "Bia" && c.Content == "Great beans");
+            Assert.Contains(post.Comments, c => c.ID == comment.ID && c.Name == "Bia" && c.Content == "Great beans & coffee");
         }
 
         [Fact]
@@ -139,6 +139,11 @@ namespace dalridex.Wordpress.Tests
 
             Info info = Call<Info>((w, h) => w.info_complete += h, w => w.info(), server.ClosedLocation);
             Assert.Equal("error", info.Status);
+
+            Assert.Equal("error", Call<CategoryIndex>((w, h) => w.get_category_index_complete += h, w => w.get_category_index(), server.ClosedLocation).Status);
+            Assert.Equal("error", Call<TagIndex>((w, h) => w.get_tag_index_complete += h, w => w.get_tag_index(), server.ClosedLocation).Status);
+            Assert.Equal("error", Call<NonceItem>((w, h) => w.get_nonce_complete += h, w => w.get_nonce("respond", "submit_comment"), server.ClosedLocation).Status);
+            Assert.Equal("error", Call<Comment>((w, h) => w.submit_comment_complete += h, w => w.submit_comment(8, "Bia", "bia@example.org", "Hi"), server.ClosedLocation).Status);
         }
 
         [Fact]
