@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Runtime.Serialization.Json;
 using System.Text;
+using dalridex.Wordpress.Data;
 
 namespace dalridex.Wordpress
 {
@@ -41,6 +42,23 @@ namespace dalridex.Wordpress
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(T));
                 return (T)serializer.ReadObject(stream);
             }
+        }
+
+        /// <summary>
+        /// Reads a finished download into T; a failed or cancelled one gives a T with Status "error".
+        /// </summary>
+        public static T Result<T>(DownloadStringCompletedEventArgs e) where T : Response, new()
+        {
+            T item = new T();
+            if (!e.Cancelled && e.Error == null)
+            {
+                item = Deserialize<T>(e.Result);
+            }
+            else
+            {
+                item.Status = "error";
+            }
+            return item;
         }
     }
 }

@@ -277,8 +277,7 @@ namespace dalridex.Wordpress
         /// </summary>
         private void wcGetDateIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
-            dalridex.Wordpress.Data.DateIndex oDateIndex = Helper.Deserialize<dalridex.Wordpress.Data.DateIndex>(sJSON);
+            dalridex.Wordpress.Data.DateIndex oDateIndex = Helper.Result<dalridex.Wordpress.Data.DateIndex>(e);
             if (get_date_index_complete != null)
             {
                 get_date_index_complete(oDateIndex, new EventArgs());
@@ -299,8 +298,7 @@ namespace dalridex.Wordpress
         /// </summary>
         private void wcGetCategoryIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
-            dalridex.Wordpress.Data.CategoryIndex oCategoryIndex = Helper.Deserialize<dalridex.Wordpress.Data.CategoryIndex>(sJSON);
+            dalridex.Wordpress.Data.CategoryIndex oCategoryIndex = Helper.Result<dalridex.Wordpress.Data.CategoryIndex>(e);
             if (get_category_index_complete != null)
             {
                 get_category_index_complete(oCategoryIndex, new EventArgs());
@@ -320,8 +318,7 @@ namespace dalridex.Wordpress
         /// </summary>
         private void wcGetTagIndex_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
-            dalridex.Wordpress.Data.TagIndex oTagIndex = Helper.Deserialize<dalridex.Wordpress.Data.TagIndex>(sJSON);
+            dalridex.Wordpress.Data.TagIndex oTagIndex = Helper.Result<dalridex.Wordpress.Data.TagIndex>(e);
             if (get_tag_index_complete != null)
             {
                 get_tag_index_complete(oTagIndex, new EventArgs());
@@ -343,8 +340,7 @@ namespace dalridex.Wordpress
         /// </summary>
         private void wcGetNonce_DownloadStringCompleted(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string sJSON = (!e.Cancelled && e.Error == null) ? e.Result.ToString() : "{\"status\":\"error\"}";
-            dalridex.Wordpress.Data.NonceItem oNonce = Helper.Deserialize<dalridex.Wordpress.Data.NonceItem>(sJSON);
+            dalridex.Wordpress.Data.NonceItem oNonce = Helper.Result<dalridex.Wordpress.Data.NonceItem>(e);
             if (get_nonce_complete != null)
             {
                 get_nonce_complete(oNonce, new EventArgs());
