@@ -1,9 +1,7 @@
 using System;
 using System.Net;
-using System.Windows;
 using System.Collections.Generic;
 using dalridex.Wordpress.Data;
-using System.IO;
 
 namespace dalridex.Wordpress
 {
@@ -48,7 +46,7 @@ namespace dalridex.Wordpress
                 dalridex.Wordpress.Data.Info oInfo = new dalridex.Wordpress.Data.Info();
                 if (!e.Cancelled && e.Error == null)
                 {
-                    oInfo = Helper.Deserialize<dalridex.Wordpress.Data.Info>(e.Result.ToString());
+                    oInfo = Helper.Deserialize<dalridex.Wordpress.Data.Info>(e.Result);
                 }
                 else
                 {
@@ -67,7 +65,7 @@ namespace dalridex.Wordpress
         /// <summary>
         /// Retrieve information about available methods
         /// </summary>
-        /// <param name="controller">The controller you''re interested in</param>
+        /// <param name="controller">The controller you're interested in</param>
         public void info(string controller)
         {
             // Reuses info_complete, so handlers must check whether the sender is Info or
@@ -79,7 +77,7 @@ namespace dalridex.Wordpress
                 Controller oController = new Data.Controller();
                 if (!e.Cancelled && e.Error == null)
                 {
-                    oController = Helper.Deserialize<Controller>(e.Result.ToString());
+                    oController = Helper.Deserialize<Controller>(e.Result);
                 }
                 else
                 {
@@ -107,7 +105,7 @@ namespace dalridex.Wordpress
                 dalridex.Wordpress.Data.PostList oPostList = new dalridex.Wordpress.Data.PostList();
                 if (!e.Cancelled && e.Error == null)
                 {
-                    oPostList = Helper.Deserialize<dalridex.Wordpress.Data.PostList>(e.Result.ToString());
+                    oPostList = Helper.Deserialize<dalridex.Wordpress.Data.PostList>(e.Result);
                 }
                 else
                 {
@@ -178,7 +176,7 @@ namespace dalridex.Wordpress
             dalridex.Wordpress.Data.SinglePost oPost = new dalridex.Wordpress.Data.SinglePost();
             if (!e.Cancelled && e.Error == null)
             {
-                oPost = Helper.Deserialize<dalridex.Wordpress.Data.SinglePost>(e.Result.ToString());
+                oPost = Helper.Deserialize<dalridex.Wordpress.Data.SinglePost>(e.Result);
             }
             // The empty catch also hides the missing-subscriber case.
             try
@@ -217,7 +215,7 @@ namespace dalridex.Wordpress
             dalridex.Wordpress.Data.SinglePage oPage = new dalridex.Wordpress.Data.SinglePage();
             if (!e.Cancelled && e.Error == null)
             {
-                oPage = Helper.Deserialize<dalridex.Wordpress.Data.SinglePage>(e.Result.ToString());
+                oPage = Helper.Deserialize<dalridex.Wordpress.Data.SinglePage>(e.Result);
             }
             try
             {
@@ -239,7 +237,7 @@ namespace dalridex.Wordpress
             {
                 if (!e.Cancelled && e.Error == null)
                 {
-                    dalridex.Wordpress.Data.PostList oPostList = Helper.Deserialize<dalridex.Wordpress.Data.PostList>(e.Result.ToString());
+                    dalridex.Wordpress.Data.PostList oPostList = Helper.Deserialize<dalridex.Wordpress.Data.PostList>(e.Result);
                     try
                     {
                         get_category_posts_complete(oPostList, new EventArgs());
@@ -370,7 +368,7 @@ namespace dalridex.Wordpress
                 // On failure handlers get a new Comment with Status "error".
                 if (!e.Cancelled && e.Error == null)
                 {
-                    oComment = Helper.Deserialize<Comment>(e.Result.ToString());
+                    oComment = Helper.Deserialize<Comment>(e.Result);
                 }
                 else
                 {
